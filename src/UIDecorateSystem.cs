@@ -1,0 +1,36 @@
+namespace Cultivate {
+    using System.Collections.Generic;
+    using UnityEngine;
+
+	public class UIDecorateSystem
+	{
+		private static UIDecorateSystem _instance;
+		
+		public static UIDecorateSystem Instance
+		{
+			get
+			{
+				if (_instance == null)
+				{
+					_instance = new UIDecorateSystem();
+				}
+				return _instance;
+			}
+		}
+
+		public Dictionary<int, UIFurnitureCategory> UIFurnitureCategories = new Dictionary<int, UIFurnitureCategory>();
+
+		public void Add(UIFurnitureCategory UIFurnitureCategory)
+		{
+			if (!UIFurnitureCategories.ContainsKey(UIFurnitureCategory.CategoryID))
+			{
+				UIFurnitureCategories.Add (UIFurnitureCategory.CategoryID, UIFurnitureCategory);
+			}
+		}
+
+		public bool isAnimating = false;
+		
+		public const string coin = "jinbi";
+		public const string star = "diamond";
+	}
+}
