@@ -296,6 +296,7 @@ namespace Cultivate
 
 		private void RefreshGuild()
 		{
+			RefreshShotButton();
             UIGuildNotify.Instance.Check_Start(3);
 
             if (UIGuildNotify.Instance.Check_Once(0, 1) || GameDataInfo.Instance.HelmetUnlockingType != Helmets.HelmType.normal)
@@ -626,6 +627,7 @@ namespace Cultivate
 				SetOuterState(OuterState.Normal);
 				SetInnerState (InnerState.Normal);
 				toCategoryHelper();
+				DataBase.Instance.CheckHasRoomAllFurnitureCategoryUnlock();
 			});
 		}
 

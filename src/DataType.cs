@@ -1,0 +1,9 @@
+namespace Cultivate
+{
+	public enum DataType
+	{
+		Coin,
+		Key,
+		Free,
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Cultivate
+{
+	public class FurnitureModelHelper : MonoBehaviour
+	{
+		public int categoryId;
+
+		public Transform UIPoint => transform;
+	}
+}

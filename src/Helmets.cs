@@ -1,0 +1,11 @@
+namespace Cultivate
+{
+	public class Helmets
+	{
+		public enum HelmType
+		{
+			normal,
+			puzzle,
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Cultivate
+{
+	public class TrialInfo
+	{
+		public string role;
+	}
+}
