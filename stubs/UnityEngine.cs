@@ -4,12 +4,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 
 namespace UnityEngine
 {
-	[AttributeUsage(AttributeTargets.Field)]
 	public class SerializeField : Attribute
 	{
 	}
@@ -155,7 +155,7 @@ namespace UnityEngine
 
 		private void Collect(List<MonoBehaviour> behaviours)
 		{
-			behaviours.AddRange(components.FindAll(component => component is MonoBehaviour).ConvertAll(component => (MonoBehaviour)component));
+			behaviours.AddRange(components.OfType<MonoBehaviour>());
 			foreach (Transform child in transform)
 			{
 				if (child.gameObject.activeSelf)
@@ -199,11 +199,7 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static T Load<T>(string path) where T : TextAsset, new()
-		{
-			string[] files = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources"), path + ".*");
-			return files.Length == 0 ? null : new T { text = File.ReadAllText(files[0]) };
-		}
+		public static T Load<T>(string path) where T : TextAsset, new() => new T { text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json")) };
 	}
 
 	public static class JsonUtility

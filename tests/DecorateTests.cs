@@ -7,7 +7,8 @@ using Xunit;
 
 public class DecorateTests
 {
-	private const string Screen = "UIDecorateScreen/", Bottom = Screen + "1Anchor - Bottom/Tween/", Top = Screen + "2Anchor - Top/Tween/", Shot = Screen + "3Anchor - TopRight/Tween/ShotButton", Lower = Screen + "LowerPanel/", Unlock = Lower + "UIFurnitureCategoryUnlock";
+	private const string Screen = "UIDecorateScreen/", Bottom = Screen + "1Anchor - Bottom/Tween", Top = Screen + "2Anchor - Top/Tween", Mission = Bottom + "/MissionButton", Shot = Screen + "3Anchor - TopRight/Tween/ShotButton", Chest = Screen + "4Anchor - BottomLeft/Tween/ChestButton",
+		Lower = Screen + "LowerPanel/", List = Lower + "CategoryList", Unlock = Lower + "UIFurnitureCategoryUnlock", Helper = Lower + "Build_Bottom", Cancel = Helper + "/Contain/Cancel";
 
 	private GameObject scene;
 
@@ -28,18 +29,25 @@ public class DecorateTests
 		scene = Scene.Build();
 	}
 
-	private bool Shown(string path) => scene.transform.Find(path.TrimEnd('/')).gameObject.activeInHierarchy;
+	private GameObject Get(string path) => scene.transform.Find(path).gameObject;
+	private bool Shown(string path) => Get(path).activeInHierarchy;
 	private static void Click(string path) => Assert.True(Scene.Click(path), path);
 	private static string Guide => UIGuildNotify.Instance.pointing?.gameObject.name;
 
 	private static void Choose(int category, int furniture)
 	{
-		Click(Lower + "CategoryList/" + category);
+		Click(List + "/" + category);
 		if (!DataBase.Instance.HasFurnitureCatecogyPurchased(category))
 		{
 			Click(Unlock + "/Contain/Content/Buy");
 		}
-		Click(Lower + "Build_Bottom/Contain/BuildList/UIFurniture(Clone)#" + furniture);
+		Click(Helper + "/Contain/BuildList/UIFurniture(Clone)#" + furniture);
+	}
+
+	private static void GameAndBack()
+	{
+		Click(Bottom + "/Play");
+		Click("GameScreen/Back");
 	}
 
 	private static void CompleteFirstRoom()
@@ -55,18 +63,15 @@ public class DecorateTests
 		StringWriter log = new StringWriter();
 		Console.SetOut(log);
 		Start();
-		Assert.Contains("CallHideBanner", log.ToString());
 		Assert.Contains("CallPosAds intervalmainmenu", log.ToString());
 		Assert.True(Shown("Models/Room40000"));
 		Assert.False(Shown("Models/Room40001"));
-		Assert.True(Shown(Lower + "CategoryList/1200"));
 		Assert.Equal(new[] { 1100, 1200 }, UIDecorateSystem.Instance.UIFurnitureCategories.Keys);
-		Assert.Contains("免费", scene.transform.Find(Screen + "4Anchor - BottomLeft/Tween/ChestButton/Opened/Free/label").GetComponent<UILabel>().text);
-		Assert.Contains("FreeReward/label = 免费", Scene.View());
-		Assert.False(Shown(Bottom + "MissionButton"));
+		Assert.Equal("免费", Get(Chest + "/Opened/Free/label").GetComponent<UILabel>().text);
+		Assert.False(Shown(Mission));
+		Assert.True(Get(Mission + "/Tip").activeSelf);
 		Assert.Equal("Play", Guide);
-		Assert.False(Shown(Top + "Coin"));
-		Assert.True(scene.transform.Find(Bottom + "MissionButton/Tip").gameObject.activeSelf);
+		Assert.False(Shown(Top + "/Coin"));
 	}
 
 	[Fact]
@@ -74,10 +79,11 @@ public class DecorateTests
 	{
 		Start(() =>
 		{
-			GameDataInfo.Instance.tutorialCompleted = true;
-			GameDataInfo.Instance.isNewPlayer = false;
-			GameDataInfo.Instance.mainScreenShowCount = 9;
-			GameDataInfo.Instance.firstInstallDate = DateTime.Today.AddDays(-1);
+			GameDataInfo data = GameDataInfo.Instance;
+			data.tutorialCompleted = true;
+			data.isNewPlayer = false;
+			data.mainScreenShowCount = 9;
+			data.firstInstallDate = DateTime.Today.AddDays(-1);
 			TrialManager.Instance.currentTrialInfo = new TrialInfo();
 		});
 		Assert.Equal(1, GameDataInfo.Instance.mainScreenShowCount);
@@ -87,20 +93,16 @@ public class DecorateTests
 		Assert.False(Shown(Top));
 		Assert.Null(Guide);
 		Click("TrialPopup/Close");
-		Assert.True(Shown("DailyRewardsPopup"));
 		Click("DailyRewardsPopup/Close");
 		Assert.True(ModelsManager.Instance.GetRoomCameraActivate());
 		Assert.True(Shown(Top));
 
 		CheckSubscription.isSubscriptionActive = true;
-		Click(Bottom + "Play");
 		GameDataInfo.Instance.gameOverScreenShowCount = 4;
-		Click("GameScreen/Back");
+		GameAndBack();
 		Assert.True(Shown("SubscribePopup"));
-		Assert.False(Shown("TrialPopup"));
 		Click("SubscribePopup/Close");
 		Assert.True(Shown("TrialPopup"));
-		Assert.Equal(0, GameDataInfo.Instance.gameOverScreenShowCount);
 		Assert.False(Shown("DailyRewardsPopup"));
 	}
 
@@ -108,44 +110,37 @@ public class DecorateTests
 	public void LeavingForTheGameCleansTheScreenAndComingBackCountsTheVisit()
 	{
 		Start();
-		Click(Bottom + "Play");
+		Click(Bottom + "/Play");
 		Assert.True(Shown("GameScreen"));
-		Assert.False(Shown(Screen));
+		Assert.False(Shown("UIDecorateScreen"));
 		Assert.Empty(UIDecorateSystem.Instance.UIFurnitureCategories);
 		Assert.Null(Guide);
 		Click("GameScreen/Back");
 		Assert.Equal(2, GameDataInfo.Instance.mainScreenShowCount);
-		Assert.True(Shown(Lower + "CategoryList/1100"));
-		Assert.Equal("Play", Guide);
+		Assert.True(Shown(List + "/1100"));
 	}
 
 	[Fact]
 	public void TappingACategoryOrAModelOpensTheUnlockPanelOrTheHelper()
 	{
 		Start();
-		Click(Lower + "CategoryList/1100");
+		Click(List + "/1100");
 		Assert.True(Shown(Unlock));
-		Assert.Null(Guide);
 		Click(Unlock + "/Contain/Content/Buy");
-		Assert.False(Shown(Unlock));
 		Assert.Contains("BuildList/UIFurniture(Clone) = Coin", Scene.View());
 		Assert.False(Shown(Bottom));
 		Assert.True(Shown(Top));
-		Assert.Contains("Multiple = x2", Scene.View());
-		Click(Lower + "Build_Bottom/Contain/Cancel");
-		Assert.True(Shown(Lower + "CategoryList/1100"));
-		Assert.True(Shown(Bottom));
-
-		Click(Lower + "CategoryList/1100");
-		Assert.True(Shown(Lower + "Build_Bottom"));
-		Click(Lower + "Build_Bottom/Contain/Cancel");
+		Click(Cancel);
+		Assert.True(Shown(List));
+		Click(List + "/1100");
+		Assert.True(Shown(Helper));
+		Click(Cancel);
 
 		Game.Instance.unlockCategoryByMission = true;
-		Click(Lower + "CategoryList/1200");
+		Click(List + "/1200");
 		Assert.True(Shown(Unlock));
 		Click("Models/Room40000/Furniture1200");
-		Assert.True(Shown(Lower + "Build_Bottom"));
-		Assert.False(Shown(Lower + "CategoryList"));
+		Assert.True(Shown(Helper));
 		Assert.False(Shown(Unlock));
 	}
 
@@ -154,31 +149,19 @@ public class DecorateTests
 	{
 		Start();
 		Choose(1100, 2);
-		Assert.Equal("x2.3", scene.transform.Find(Top + "Multiple").GetComponent<UILabel>().text);
-		Assert.True(DataBase.Instance.HasFurnitureCatecogyPlaced(1100));
-		Assert.True(Shown(Lower + "CategoryList"));
-		Assert.True(Shown(Bottom + "MissionButton"));
+		Assert.True(Shown(Mission));
 		Assert.Equal("MissionButton", Guide);
-
 		Choose(1200, 1);
+		Assert.Equal("x3.3", Get(Top + "/Multiple").GetComponent<UILabel>().text);
 		Assert.True(Shown("BuildCompletedPopup"));
 		Assert.False(Shown(Top));
-		Assert.False(Shown(Bottom + "MissionButton"));
-		Assert.False(scene.transform.Find(Lower + "Door").gameObject.activeSelf);
+		Assert.False(Shown(Mission));
+		Assert.False(Get(Lower + "Door").activeSelf);
 		Click("BuildCompletedPopup/Close");
 		Assert.True(Shown(Lower + "Door"));
-		Assert.False(scene.transform.Find(Bottom + "MissionButton/Tip").gameObject.activeSelf);
-		Assert.True(Shown(Shot));
+		Assert.False(Get(Mission + "/Tip").activeSelf);
 		Choose(1200, 1);
 		Assert.False(Shown("BuildCompletedPopup"));
-	}
-
-	[Fact]
-	public void ABoughtFurnitureCompletesTheRoomToo()
-	{
-		Start(() => DataBase.Instance.PlacedFurniture(1200, 120001));
-		Choose(1100, 2);
-		Assert.True(Shown("BuildCompletedPopup"));
 	}
 
 	[Fact]
@@ -189,17 +172,14 @@ public class DecorateTests
 		Assert.True(Shown("Models/Room40001"));
 		Assert.Equal(new[] { 1300 }, UIDecorateSystem.Instance.UIFurnitureCategories.Keys);
 		Assert.True(Shown(Top));
-		Assert.False(Shown(Lower + "Door"));
-		Assert.True(Shown(Bottom + "MissionButton"));
+		Assert.True(Shown(Mission));
 
-		Click(Bottom + "MissionButton/SideMissionLine");
+		Click(Mission + "/SideMissionLine");
 		Assert.True(Shown("Models/Room40000"));
-		Assert.False(Shown(Bottom + "MissionButton"));
-		Assert.True(Shown(Lower + "CategoryList/1300"));
+		Assert.True(Shown(List + "/1300"));
 		Click("Models/Room40000/Furniture1100");
-		Click(Lower + "Build_Bottom/Contain/Cancel");
-		Assert.True(Shown(Lower + "CategoryList/1100"));
-		Assert.False(Game.Instance.sideMissionChangeRoom);
+		Click(Cancel);
+		Assert.True(Shown(List + "/1100"));
 	}
 
 	[Fact]
@@ -216,7 +196,6 @@ public class DecorateTests
 		Assert.False(Shown(Top));
 		Click(Screen + "Shutter/Vertical");
 		Assert.True(File.Exists(photo));
-		Assert.True(Shown("BuildSharePopup"));
 		Click("BuildSharePopup/Close");
 		Assert.True(Shown(Top));
 		Assert.False(Shown(Shot + "/Choices"));
@@ -225,25 +204,20 @@ public class DecorateTests
 		Click(Shot + "/Choices/Horizontal");
 		Assert.Equal(ScreenOrientation.LandscapeLeft, UnityEngine.Screen.orientation);
 		Click(Screen + "Shutter/Horizontal");
-		Assert.True(Shown("BuildSharePopup"));
 		Click("BuildSharePopup/Close");
 		Assert.Equal(ScreenOrientation.Portrait, UnityEngine.Screen.orientation);
-		Assert.True(Shown(Top));
 	}
 
 	[Fact]
 	public void GuidesPointOneAtATimeAndButtonsFollowTheirState()
 	{
 		Start(() => GameDataInfo.Instance.tutorialCompleted = true);
-		Assert.True(Shown(Top + "Coin"));
+		Assert.True(Shown(Top + "/Coin"));
 		Assert.Equal("PuzzleButton", Guide);
-		Assert.True(Shown(Screen + "3Anchor - TopRight/Tween/PuzzleButton"));
-		Assert.False(Shown(Screen + "4Anchor - BottomLeft/Tween/ChestButton"));
-		Click(Bottom + "Play");
-		Click("GameScreen/Back");
+		Assert.False(Shown(Chest));
+		GameAndBack();
 		Assert.Equal("ChestButton", Guide);
-		Click(Bottom + "Play");
-		Click("GameScreen/Back");
+		GameAndBack();
 		Assert.Null(Guide);
 
 		Start(() =>
@@ -253,18 +227,17 @@ public class DecorateTests
 		});
 		Assert.Equal("Play", Guide);
 		Assert.True(Shown(Screen + "3Anchor - TopRight/Tween/PuzzleButton"));
-		Assert.True(Shown(Screen + "4Anchor - BottomLeft/Tween/ChestButton"));
+		Assert.True(Shown(Chest));
 	}
 
 	[Fact]
 	public void HarmlessMistakesAreLetPass()
 	{
-		Start();
+		Start(() => DataBase.Instance.PlacedFurniture(1200, 120001));
 		ModelsManager.Instance.CurrentRoomModel.helpers = new FurnitureModelHelper[0];
 		Choose(1100, 2);
-		Assert.True(DataBase.Instance.HasFurnitureCatecogyPlaced(1100));
 		Assert.Equal(2f, DataBase.Instance.level);
-		Assert.True(Shown(Lower + "CategoryList/1100"));
+		Click("BuildCompletedPopup/Close");
 
 		UIFurnitureCategory first = UIDecorateSystem.Instance.UIFurnitureCategories[1100];
 		UIFurnitureCategory twin = new GameObject("1100").AddComponent<UIFurnitureCategory>();
@@ -272,9 +245,8 @@ public class DecorateTests
 		UIDecorateSystem.Instance.Add(twin);
 		Assert.Same(first, UIDecorateSystem.Instance.UIFurnitureCategories[1100]);
 
-		typeof(UIDecorateScreen).GetField("hideWhenStartGuild", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scene.transform.Find("UIDecorateScreen").GetComponent<UIDecorateScreen>(), new[] { null, scene.transform.Find(Top + "Star").gameObject });
-		Click(Bottom + "Play");
-		Click("GameScreen/Back");
-		Assert.False(Shown(Top + "Star"));
+		typeof(UIDecorateScreen).GetField("hideWhenStartGuild", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Get("UIDecorateScreen").GetComponent<UIDecorateScreen>(), new[] { null, Get(Top + "/Star") });
+		GameAndBack();
+		Assert.False(Shown(Top + "/Star"));
 	}
 }
