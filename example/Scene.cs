@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -119,7 +118,11 @@ namespace Cultivate
 			string[] parts = path.Split('#');
 			int slash = parts[0].LastIndexOf('/'), index = parts.Length > 1 ? int.Parse(parts[1]) : 1;
 			Transform parent = slash < 0 ? root : root.Find(parts[0].Substring(0, slash));
-			foreach (Transform child in (IEnumerable)parent ?? new Transform[0])
+			if (parent == null)
+			{
+				return false;
+			}
+			foreach (Transform child in parent)
 			{
 				Collider collider = child.GetComponent<Collider>();
 				if (child.gameObject.name == parts[0].Substring(slash + 1) && --index == 0 && child.gameObject.activeInHierarchy && (collider == null || collider.enabled))
@@ -149,9 +152,9 @@ namespace Cultivate
 					Leaves(child, path + child.gameObject.name + "/", view);
 				}
 			}
-			UILabel label = parent.GetComponent<UILabel>();
 			if (leaf)
 			{
+				UILabel label = parent.GetComponent<UILabel>();
 				view.AppendLine(path.TrimEnd('/') + (label == null ? "" : " = " + label.text));
 			}
 		}

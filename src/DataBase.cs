@@ -46,7 +46,7 @@ namespace Cultivate
 
 		public int CurrentRoomID
 		{
-			get { return rooms[roomIndex].id; }
+			get { return CurrentRoom.id; }
 			set { roomIndex = Array.FindIndex(rooms, room => room.id == value); }
 		}
 

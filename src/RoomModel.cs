@@ -13,6 +13,6 @@ namespace Cultivate
 		public void TakePhotographShot_Vertical() => ScreenCapture.CaptureScreenshot(Path.Combine(Application.persistentDataPath, "Photograph.png"));
 		public void TakePhotographShot_Horizontal() => TakePhotographShot_Vertical();
 		public void TakePhotographEnd_Vertical() => Screen.orientation = ScreenOrientation.Portrait;
-		public void TakePhotographEnd_Horizontal() => Screen.orientation = ScreenOrientation.Portrait;
+		public void TakePhotographEnd_Horizontal() => TakePhotographEnd_Vertical();
 	}
 }
