@@ -116,7 +116,7 @@ namespace Cultivate
 		public static bool Click(string path)
 		{
 			string[] parts = path.Split('#');
-			int slash = parts[0].LastIndexOf('/'), index = parts.Length > 1 ? int.Parse(parts[1]) : 1;
+			int slash = parts[0].LastIndexOf('/'), index = parts.Length < 2 ? 1 : int.TryParse(parts[1], out int n) ? n : 0;
 			Transform parent = slash < 0 ? root : root.Find(parts[0].Substring(0, slash));
 			if (parent == null)
 			{

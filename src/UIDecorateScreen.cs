@@ -61,6 +61,8 @@ namespace Cultivate
 
 		private bool isInGuilding = true;
 
+		private bool isShottingHorizontal;
+
 		public enum InnerState
 		{
 			Normal = 0,
@@ -336,7 +338,14 @@ namespace Cultivate
 		    UIGuildNotify.Instance.Activate();
             if (outerState == OuterState.Shotting)
 		    {
-                OnTakePhotographEnd_Vertical();
+                if (isShottingHorizontal)
+                {
+                    OnTakePhotographEnd_Horizontal();
+                }
+                else
+                {
+                    OnTakePhotographEnd_Vertical();
+                }
 		    }
 
             if (outerState == OuterState.Hide)
@@ -736,6 +745,7 @@ namespace Cultivate
 		#region Vertical
 		public void OnTakePhotographReady_Vertical()
 		{
+            isShottingHorizontal = false;
             UIGuildNotify.Instance.Cancel();
             SetOuterState (OuterState.Animating);
             ToggleTotal (false, false, delegate() {
@@ -767,6 +777,7 @@ namespace Cultivate
 		#region Horizontal
 		public void OnTakePhotographReady_Horizontal()
 		{
+            isShottingHorizontal = true;
 
 			UIGuildNotify.Instance.Cancel();
 			SetOuterState (OuterState.Animating);
