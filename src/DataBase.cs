@@ -55,16 +55,16 @@ namespace Cultivate
 
 		public Category GetCategory(int categoryId) => rooms.SelectMany(room => room.categories).First(category => category.id == categoryId);
 
-		public bool HasFurnitureCatecogyPurchased(int categoryId) => purchasedCategories.Contains(categoryId);
+		public bool HasFurnitureCategoryPurchased(int categoryId) => purchasedCategories.Contains(categoryId);
 		public void SetFurnitureCategoryPurchased(int categoryId) => purchasedCategories.Add(categoryId);
-		public bool HasFurnitureCatecogyPlaced(int categoryId) => placedFurnitures.ContainsKey(categoryId);
+		public bool HasFurnitureCategoryPlaced(int categoryId) => placedFurnitures.ContainsKey(categoryId);
 		public void PlacedFurniture(int categoryId, int furnitureId) => placedFurnitures[categoryId] = furnitureId;
 		public bool HasCurrentRoomCompleted() => completedRooms.Contains(CurrentRoomID);
 		public void UpgradeLevel(float add = 1f) => level += add;
 
 		public void CheckHasRoomAllFurnitureCategoryUnlock()
 		{
-			if (!HasCurrentRoomCompleted() && CurrentRoom.categories.All(category => HasFurnitureCatecogyPlaced(category.id)))
+			if (!HasCurrentRoomCompleted() && CurrentRoom.categories.All(category => HasFurnitureCategoryPlaced(category.id)))
 			{
 				completedRooms.Add(CurrentRoomID);
 				OnRoomCompleted?.Invoke(CurrentRoomID);

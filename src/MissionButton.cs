@@ -17,7 +17,7 @@ namespace Cultivate
 
 		public void CheckShowTip()
 		{
-			NotificationsObserver.instance.SetNotification(tipPath, Array.Exists(DataBase.Instance.CurrentRoom.categories, category => !DataBase.Instance.HasFurnitureCatecogyPurchased(category.id)));
+			NotificationsObserver.instance.SetNotification(tipPath, Array.Exists(DataBase.Instance.CurrentRoom.categories, category => !DataBase.Instance.HasFurnitureCategoryPurchased(category.id)));
 		}
 	}
 }

@@ -57,7 +57,7 @@ namespace Cultivate
 		
 		private int _lastGameoverScreenShowCountForSubscribe;
 
-		private int _lastGameoverScreenShowCountForTrailRole;
+		private int _lastGameoverScreenShowCountForTrialRole;
 
 		private bool isInGuilding = true;
 
@@ -100,7 +100,7 @@ namespace Cultivate
 			PuzzleButton.SetActive(false);
 			ShotButton.gameObject.SetActive(false);
           
-            _lastGameoverScreenShowCountForTrailRole = GameDataInfo.Instance.gameOverScreenShowCount;
+            _lastGameoverScreenShowCountForTrialRole = GameDataInfo.Instance.gameOverScreenShowCount;
             _lastGameoverScreenShowCountForSubscribe = GameDataInfo.Instance.gameOverScreenShowCount; 
             NotificationsObserver.instance.RegisterNotificationAction(UpdateTips);
 		}
@@ -177,7 +177,7 @@ namespace Cultivate
                     return;
                 }
 
-                if (DataBase.Instance.HasFurnitureCatecogyPlaced(1100))
+                if (DataBase.Instance.HasFurnitureCategoryPlaced(1100))
                 {
                     if (!UIGuildNotify.Instance.IsFinished(UIGuildNotify.Type.Once, 3))
                     {
@@ -240,7 +240,7 @@ namespace Cultivate
 						toTry = true;
 					}
 				}
-				if (gameDataInfo.showTrialPopupCount <= 4 && _lastGameoverScreenShowCountForTrailRole
+				if (gameDataInfo.showTrialPopupCount <= 4 && _lastGameoverScreenShowCountForTrialRole
 			         != gameDataInfo.gameOverScreenShowCount
 			         && !(gameDataInfo.gameOverScreenShowCount < 4) && toTry)
 				{
@@ -252,7 +252,7 @@ namespace Cultivate
                     gameDataInfo.gameOverScreenShowCount = 0;
                 }
 				TrialManager.Instance.preUseTryRole = false;
-				_lastGameoverScreenShowCountForTrailRole = gameDataInfo.gameOverScreenShowCount;
+				_lastGameoverScreenShowCountForTrialRole = gameDataInfo.gameOverScreenShowCount;
 
 				if ((currentDate.Date - gameDataInfo.firstInstallDate.Date).Days > 0
 				    && gameDataInfo.shouldShowDailyLandingPopup
@@ -413,8 +413,8 @@ namespace Cultivate
         #region EventBinding
 		private void OnEnable()
 		{
-			UIFurnitureCategory.OnUIFurnitureCategoryClick += OnUIFurnitrueCategoryClick;
-			FurnitureModel.OnFurnitureModelClick += OnFurnitrueCategoryModelClick;
+			UIFurnitureCategory.OnUIFurnitureCategoryClick += OnUIFurnitureCategoryClick;
+			FurnitureModel.OnFurnitureModelClick += OnFurnitureCategoryModelClick;
 			
 			UIFurnitureHelper.OnFurnitureHelperCancel += HideFurnitureHelper;
 			
@@ -432,8 +432,8 @@ namespace Cultivate
 
 		private void OnDisable()
 		{
-			UIFurnitureCategory.OnUIFurnitureCategoryClick -= OnUIFurnitrueCategoryClick;
-			FurnitureModel.OnFurnitureModelClick -= OnFurnitrueCategoryModelClick;
+			UIFurnitureCategory.OnUIFurnitureCategoryClick -= OnUIFurnitureCategoryClick;
+			FurnitureModel.OnFurnitureModelClick -= OnFurnitureCategoryModelClick;
 			
 			UIFurnitureHelper.OnFurnitureHelperCancel -= HideFurnitureHelper;
 			DataBase.Instance.OnRoomCompleted -= OnRoomCompleted;
@@ -469,7 +469,7 @@ namespace Cultivate
 
         #region UserEvent
 
-		private void OnUIFurnitrueCategoryClick(UIFurnitureCategory uiFurnitureCategory)
+		private void OnUIFurnitureCategoryClick(UIFurnitureCategory uiFurnitureCategory)
 		{
             uiLowerDecorate.SetDoorColliderEnabled(false);
 
@@ -480,7 +480,7 @@ namespace Cultivate
                 UIGuildNotify.Instance.Cancel();
 		    }
 
-			bool unlocked = DataBase.Instance.HasFurnitureCatecogyPurchased(uiFurnitureCategory.CategoryID);
+			bool unlocked = DataBase.Instance.HasFurnitureCategoryPurchased(uiFurnitureCategory.CategoryID);
 			SetOuterState(OuterState.Animating);
 			ModelsManager.Instance.RoomCameraAutoMove(uiFurnitureCategory.CategoryID, 
 			                                          delegate 
@@ -512,7 +512,7 @@ namespace Cultivate
 			});
 		}
 
-		private void OnFurnitrueCategoryModelClick(int categoryId)
+		private void OnFurnitureCategoryModelClick(int categoryId)
 		{
             uiLowerDecorate.SetDoorColliderEnabled(false);
 

@@ -37,7 +37,7 @@ public class DecorateTests
 	private static void Choose(int category, int furniture)
 	{
 		Click(List + "/" + category);
-		if (!DataBase.Instance.HasFurnitureCatecogyPurchased(category))
+		if (!DataBase.Instance.HasFurnitureCategoryPurchased(category))
 		{
 			Click(Unlock + "/Contain/Content/Buy");
 		}
