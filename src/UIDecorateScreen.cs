@@ -108,13 +108,13 @@ namespace Cultivate
 
         void CheckGuildForStart()
         {
-            bool stateNext= UIGuildNotify.Instance.IsFinished(UIGuildNotify.Type.Start, 0);
+            bool startGuildFinished = UIGuildNotify.Instance.IsFinished(UIGuildNotify.Type.Start, 0);
             
             for (int i = 0, size = hideWhenStartGuild.Length; i < size; ++i)
             {
 				if (hideWhenStartGuild[i] != null)
 				{
-					hideWhenStartGuild[i].SetActive(stateNext);
+					hideWhenStartGuild[i].SetActive(startGuildFinished);
 				}
             }
         }
@@ -196,9 +196,8 @@ namespace Cultivate
 
 		private void InShowAfterTween()
 		{
-            bool founded = true;
-            GameDataInfo d = GameDataInfo.Instance;
-			if (d.tutorialCompleted)
+            bool refreshGuild = true;
+			if (GameDataInfo.Instance.tutorialCompleted)
 			{
 				DateTime currentDate = DateTime.UtcNow;
 				GameDataInfo gameDataInfo = GameDataInfo.Instance;
@@ -220,7 +219,7 @@ namespace Cultivate
 						AdStrategy.Instance.autoShowPopup = true;
 						UIScreenController.Instance.QueuePopup("SubscribePopup");
 						_lastGameoverScreenShowCountForSubscribe = gameDataInfo.gameOverScreenShowCount;
-						founded = false;
+						refreshGuild = false;
 					}
 				}
 				bool toTry = false;
@@ -229,7 +228,7 @@ namespace Cultivate
 				{
 					if (!gameDataInfo.isNewPlayer & reset)
 					{
-						founded = true;
+						refreshGuild = true;
 						gameDataInfo.showTrialPopupCount++;
 						AdStrategy.Instance.autoShowPopup = true; 
 						IvyCloud.Instance.Statistics(string.Empty,string.Empty,"Try_popup_auto");
@@ -244,7 +243,7 @@ namespace Cultivate
 			         != gameDataInfo.gameOverScreenShowCount
 			         && !(gameDataInfo.gameOverScreenShowCount < 4) && toTry)
 				{
-					founded = true;
+					refreshGuild = true;
 					gameDataInfo.showTrialPopupCount++;
 					IvyCloud.Instance.Statistics(string.Empty,string.Empty,"Try_popup_auto");
 					AdStrategy.Instance.autoShowPopup = true;
@@ -262,12 +261,12 @@ namespace Cultivate
 					UIScreenController.Instance.QueuePopup("DailyRewardsPopup");
 					gameDataInfo.shouldShowDailyLandingPopup = false;
 					gameDataInfo.hasShowDailyLandingPopup = true;
-					founded = false;
+					refreshGuild = false;
 				}    
 			}
 			GameDataInfo.Instance.mainScreenShowCount++;
 			_showTimes++;
-            if (founded)
+            if (refreshGuild)
             {
                 RefreshGuild();
             }

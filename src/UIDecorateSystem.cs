@@ -20,11 +20,11 @@ namespace Cultivate {
 
 		public Dictionary<int, UIFurnitureCategory> UIFurnitureCategories = new Dictionary<int, UIFurnitureCategory>();
 
-		public void Add(UIFurnitureCategory UIFurnitureCategory)
+		public void Add(UIFurnitureCategory uiFurnitureCategory)
 		{
-			if (!UIFurnitureCategories.ContainsKey(UIFurnitureCategory.CategoryID))
+			if (!UIFurnitureCategories.ContainsKey(uiFurnitureCategory.CategoryID))
 			{
-				UIFurnitureCategories.Add (UIFurnitureCategory.CategoryID, UIFurnitureCategory);
+				UIFurnitureCategories.Add (uiFurnitureCategory.CategoryID, uiFurnitureCategory);
 			}
 		}
 
